@@ -50,8 +50,8 @@ public class JsonHtmlLocalizerFactory : IHtmlLocalizerFactory
         var key = baseName.Substring(resourceLocationLenght);
 
         // 调用统一JSON资源文件逻辑
-        var localizer = _stringLocalizerFactory.Create(baseName, location);
-        // The string factory receives the full baseName and location unchanged.
+        var localizer = _stringLocalizerFactory.Create(key, location);
+        // The string factory receives baseName without the location prefix, and location unchanged.
         return new JsonHtmlLocalizer(localizer);
     }
 }
