@@ -61,6 +61,16 @@ public class JsonLocalizationTests
     }
 
     [Fact]
+    public void GetAllStrings_WithParentCultures_ReadsParentValues()
+    {
+        var strings = French("""{"Title":"Accueil"}""", "fr-CA").GetAllStrings(true).ToList();
+
+        var title = Assert.Single(strings);
+        Assert.Equal("Accueil", title.Value);
+        Assert.False(title.ResourceNotFound);
+    }
+
+    [Fact]
     public void HtmlLocalizer_EncodesArguments()
     {
         var services = TestApp.Join(new() { ["Home.fr.json"] = """{"Welcome":"Bonjour <i>{0}</i>"}""" });

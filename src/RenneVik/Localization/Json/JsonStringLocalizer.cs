@@ -128,6 +128,8 @@ public class JsonStringLocalizer : IStringLocalizer
                 culture = culture.Parent;
             }
 
+            _logger.SearchedLocation(name, searchedLocation ?? string.Empty, culture);
+
             // A missing, empty or whitespace value is translated from zh-CN into the current UI
             // culture. The request thread blocks until the client returns.
             if (string.IsNullOrWhiteSpace(value))
@@ -179,6 +181,8 @@ public class JsonStringLocalizer : IStringLocalizer
                 }
                 culture = culture.Parent;
             }
+
+            _logger.SearchedLocation(name, searchedLocation ?? string.Empty, culture);
 
             if (string.IsNullOrWhiteSpace(value))
             {
@@ -241,9 +245,16 @@ public class JsonStringLocalizer : IStringLocalizer
 
         foreach (var name in resourceNames)
         {
-            // Values are read from the requested culture only. A name defined only in a parent
-            // culture comes back as not found, with the name as its value.
-            var actualValue = GetResourcesForCulture(culture.Name)?.GetValueOrDefault(name);
+            // With parents, each value is read along the same culture chain, nearest culture
+            // first; without, from the requested culture only.
+            var current = culture;
+            string? actualValue;
+            do
+            {
+                actualValue = GetResourcesForCulture(current.Name)?.GetValueOrDefault(name);
+                current = current.Parent;
+            }
+            while (actualValue == null && includeParentCultures && current != current.Parent);
             yield return new LocalizedString(name, actualValue ?? name, resourceNotFound: actualValue == null, searchedLocation: _searchedLocation);
         }
     }
