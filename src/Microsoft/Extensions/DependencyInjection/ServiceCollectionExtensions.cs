@@ -2,6 +2,7 @@ using System;
 using Microsoft.AspNetCore.Mvc.Localization;
 using Microsoft.Extensions.DependencyInjection.Extensions;
 using Microsoft.Extensions.Localization;
+using RenneVik.DeepSeek;
 using RenneVik.Localization.Json;
 using RenneVik.Localization.Json.Internal;
 
@@ -51,6 +52,8 @@ public static class ServiceCollectionExtensions
         // The generic localizer resolves through whichever IStringLocalizerFactory is registered.
         services.TryAddTransient(typeof(IStringLocalizer<>), typeof(Microsoft.Extensions.Localization.StringLocalizer<>));
         services.TryAddTransient(typeof(IStringLocalizer), typeof(RenneVik.Localization.Json.Internal.StringLocalizer));
+        // Missing keys are translated by this client, which JsonStringLocalizer resolves through App.
+        services.AddHttpClient<IDeepSeekClient, DeepSeekClient>();
     }
 
     internal static void AddJsonLocalizationServices(IServiceCollection services, Action<JsonLocalizationOptions> setupAction)
