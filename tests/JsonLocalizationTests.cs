@@ -52,6 +52,18 @@ public class JsonLocalizationTests
     }
 
     [Fact]
+    public void SharedLocalizer_ReadsResourcesBesideTheApplication()
+    {
+        var folder = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "Resources"));
+        File.WriteAllText(Path.Combine(folder.FullName, "Shared.fr.json"), """{"Save":"Enregistrer"}""");
+        CultureInfo.CurrentUICulture = new CultureInfo("fr");
+
+        var shared = TestApp.Join(new()).GetRequiredService<IStringLocalizer>();
+
+        Assert.Equal("Enregistrer", shared["Save"].Value);
+    }
+
+    [Fact]
     public void NestedObjectsAndArrays_FlattenToDottedAndIndexedKeys()
     {
         var localizer = French("""{"Home":{"Title":"Accueil"},"Tabs":["Un","Deux"]}""");
