@@ -111,17 +111,26 @@ public class JsonLocalizationTests
         var folder = Directory.CreateTempSubdirectory().FullName;
         File.WriteAllText(Path.Combine(folder, "Menu.zh-CN.json"), """{"Save":"保存"}""");
         File.WriteAllText(Path.Combine(folder, "Menu.en-US.json"), """{"Save":"Save it"}""");
+        // A file of the same name in another folder is another resource.
+        var other = Directory.CreateTempSubdirectory().FullName;
+        File.WriteAllText(Path.Combine(other, "Menu.zh-CN.json"), """{"Open":"打开"}""");
+        File.WriteAllText(Path.Combine(other, "Menu.en-US.json"), """{"Open":"Open it"}""");
 
         var configuration = new ConfigurationBuilder()
             .AddLanguagePackage(Path.Combine(folder, "Menu.en-US.json"), new CultureInfo("zh-CN"), "en-US")
+            .AddLanguagePackage(Path.Combine(other, "Menu.en-US.json"), new CultureInfo("zh-CN"), "en-US")
             .Build();
 
         Assert.Equal("Save it", configuration["保存"]);
+        Assert.Equal("Open it", configuration["打开"]);
     }
 
     [Fact]
     public void GetString_LooksUpTheMembersName()
     {
-        Assert.Equal("Accueil", French("""{"Title":"Accueil"}""").GetString<Home>(x => x.Title).Value);
+        var localizer = French("""{"Title":"Accueil","ToString":"Texte"}""");
+
+        Assert.Equal("Accueil", localizer.GetString<Home>(x => x.Title).Value);
+        Assert.Equal("Texte", localizer.GetString<Home>(x => x.ToString()).Value);
     }
 }

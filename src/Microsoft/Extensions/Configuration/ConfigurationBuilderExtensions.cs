@@ -16,8 +16,8 @@ namespace Microsoft.Extensions.Configuration;
 public static class ConfigurationBuilderExtensions
 {
     /// <summary>
-    /// Cached per file name with the culture removed, so every culture's file of one resource
-    /// shares the first default-language table loaded.
+    /// Cached per path with the culture removed from the file name, so every culture's file of one
+    /// resource shares the first default-language table loaded.
     /// </summary>
     private static readonly ConcurrentDictionary<string, IEnumerable<KeyValuePair<string, string>>> _resourcesCache = new(System.StringComparer.OrdinalIgnoreCase);
 
@@ -63,8 +63,8 @@ public static class ConfigurationBuilderExtensions
 
     static IEnumerable<KeyValuePair<string, string>> GetDefaultLanage(string path, CultureInfo defaultCulture, string culture)
     {
-        // Example: "Home.en-US.json" with culture "en-US" gives key "Home".
-        string key = Path.GetFileNameWithoutExtension(path).Replace(culture, string.Empty).TrimEnd('.');
+        // Example: "Lang/Home.en-US.json" with culture "en-US" gives key "Lang/Home".
+        string key = Path.Combine(Path.GetDirectoryName(path) ?? string.Empty, Path.GetFileNameWithoutExtension(path).Replace(culture, string.Empty).TrimEnd('.'));
         return _resourcesCache.GetOrAdd(key, _ =>
         {
             string newPath = string.Empty;

@@ -16,9 +16,9 @@ public static class StringLocalizerExtensions
        Expression<Func<TResource, string>> propertyExpression)
     {
         // 获取属性、字段、方法的访问名称且无需通过反射。
-        var memberName = (propertyExpression.Body as MemberExpression).Member.Name;
-        // The expression body must be a direct member access, e.g. x => x.Title looks up the key
-        // "Title".
+        var memberName = propertyExpression.Body is MethodCallExpression methodCall ? methodCall.Method.Name : (propertyExpression.Body as MemberExpression).Member.Name;
+        // The expression body is a member access or a method call, e.g. x => x.Title looks up the
+        // key "Title" and x => x.ToString() the key "ToString".
         return stringLocalizer[memberName];
     }
 }
