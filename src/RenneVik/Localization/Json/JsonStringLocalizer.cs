@@ -95,6 +95,11 @@ public class JsonStringLocalizer : IStringLocalizer
     private string _searchedLocation;
 
     /// <summary>
+    /// 按语言名称缓存的搜索位置
+    /// </summary>
+    private readonly ConcurrentDictionary<string, string> _searchedLocations = new(StringComparer.OrdinalIgnoreCase);
+
+    /// <summary>
     /// 获取具有指定名称的本地化字符串资源
     /// </summary>
     public LocalizedString this[string name]
@@ -121,8 +126,8 @@ public class JsonStringLocalizer : IStringLocalizer
                 // falls through to translation below.
                 if (resources != null && resources.TryGetValue(name, out value))
                 {
-                    // This is the shared location last recorded by BuildResourcesCache.
-                    searchedLocation = _searchedLocation;
+                    // This is the location recorded when this culture's resources were built.
+                    searchedLocation = _searchedLocations.GetValueOrDefault(culture.Name);
                     break;
                 }
                 culture = culture.Parent;
@@ -176,7 +181,7 @@ public class JsonStringLocalizer : IStringLocalizer
                 var resources = GetResourcesForCulture(culture.Name);
                 if (resources != null && resources.TryGetValue(name, out value))
                 {
-                    searchedLocation = _searchedLocation;
+                    searchedLocation = _searchedLocations.GetValueOrDefault(culture.Name);
                     break;
                 }
                 culture = culture.Parent;
@@ -353,9 +358,8 @@ public class JsonStringLocalizer : IStringLocalizer
     private IEnumerable<string> GetAllStringsFromCultureHierarchy(CultureInfo startingCulture)
     {
         var currentCulture = startingCulture;
-        // The set uses default case-sensitive comparison, while the resource dictionaries ignore
-        // case.
-        var resourceNames = new HashSet<string>();
+        // The set ignores case, as the resource dictionaries do.
+        var resourceNames = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
         while (currentCulture != currentCulture.Parent)
         {
@@ -418,10 +422,11 @@ public class JsonStringLocalizer : IStringLocalizer
                 }
 
                 // Only a non-empty location overwrites the shared field, so a culture with no
-                // files keeps the previous location.
+                // files keeps the previous location; it is also kept for this culture.
                 if (!string.IsNullOrWhiteSpace(searchedLocation))
                 {
                     _searchedLocation = searchedLocation;
+                    _searchedLocations[culture] = searchedLocation;
                 }
 
                 // Null becomes an empty dictionary, so a culture without files is cached and not
