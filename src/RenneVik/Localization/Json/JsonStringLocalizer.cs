@@ -112,7 +112,6 @@ public class JsonStringLocalizer : IStringLocalizer
             // instance.
             var culture = CultureInfo.CurrentUICulture;
 
-            var text = name;
             string? value = null;
             string? searchedLocation = null;
 
@@ -156,7 +155,7 @@ public class JsonStringLocalizer : IStringLocalizer
 
             // resourceNotFound is false whenever translation returned a value, even if no file
             // held the key.
-            return new LocalizedString(text, value ?? text, resourceNotFound: value == null, searchedLocation: searchedLocation);
+            return new LocalizedString(name, value ?? name, resourceNotFound: value == null, searchedLocation: searchedLocation);
         }
     }
 
@@ -171,7 +170,6 @@ public class JsonStringLocalizer : IStringLocalizer
 
             var culture = CultureInfo.CurrentUICulture;
 
-            var text = name;
             string? value = null;
             string? searchedLocation = null;
 
@@ -209,7 +207,7 @@ public class JsonStringLocalizer : IStringLocalizer
             var actualValue = string.Format(value ?? name, arguments);
 
             // The name reported is the key, not the formatted text.
-            return new LocalizedString(text, actualValue, resourceNotFound: value == null, searchedLocation: searchedLocation);
+            return new LocalizedString(name, actualValue, resourceNotFound: value == null, searchedLocation: searchedLocation);
         }
     }
 
